@@ -45,6 +45,7 @@ namespace SeminarPraha_1_vzor
             // Only landscape is offered, matching the fixed 800x480 layout the spawn and bonus
             // positions assume.
             graphics.SupportedOrientations = DisplayOrientation.LandscapeLeft;
+            Window.OrientationChanged += Window_OrientationChanged;
 
             Content.RootDirectory = "Content";
             
@@ -112,6 +113,7 @@ namespace SeminarPraha_1_vzor
             scoreFont = Content.Load<SpriteFont>("ScoreFont");
             // Runs after the font load so the stored name is ready before the first Draw.
             LoadState();
+            Guide.BeginShowKeyboardInput(PlayerIndex.One, "Player", "Your name:", userName, OnEndShowKeyboardInput, null);
         }
 
         private void GenerateAsteroid()
@@ -182,9 +184,9 @@ namespace SeminarPraha_1_vzor
                         if (asteroids[i].Rect.Contains((int)location.Position.X, (int)location.Position.Y))
                         {
                             asteroids[i].Hit++;
-                            // Removal happens on the hit after Hit exceeds TotalHit, so with
-                            // TotalHit 3 an asteroid takes four taps, not three.
-                            if (asteroids[i].Hit > asteroids[i].TotalHit)
+                            // Removal happens once Hit reaches TotalHit, so with TotalHit 3 an
+                            // asteroid takes three taps, the last when its tint is full red.
+                            if (asteroids[i].Hit >= asteroids[i].TotalHit)
                             {
                                 // Stepping i back keeps the loop from skipping the next asteroid
                                 // after a removal; score rises once per destroyed asteroid.
