@@ -114,6 +114,7 @@ namespace SeminarPraha_1_vzor.Tests
                 clicked = bonuses[2];
                 Xdo("mousemove 216 316 mousedown 1");
             });
+            game.Script.Add(() => { });
             game.Script.Add(() => Xdo("mouseup 1"));
             game.Run();
             Assert.Equal(5, bonuses.Count);
