@@ -146,9 +146,7 @@ namespace SeminarPraha_1_vzor
         protected override void Update(GameTime gameTime)
         {
             // Allows the game to exit
-            GamePadState state = GamePad.GetState(PlayerIndex.One);
-            GamePadButtons buttons = state.Buttons;
-            if (buttons.Back == ButtonState.Pressed)
+            if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed)
                 this.Exit();
             float speed = 0.2f;
             float deltaTime = (float)gameTime.ElapsedGameTime.TotalMilliseconds;
