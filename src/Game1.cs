@@ -154,10 +154,10 @@ namespace SeminarPraha_1_vzor
             // Maps the accelerometer X reading from roughly -1..1 to 0..1, so -1 puts the jet at
             // the top, 0 at mid-screen (0.5) and 1 at the bottom edge. Readings beyond ±1 from a
             // hard shake push the jet partly off screen, since nothing clamps the value.
-            float tmp = (accInput.RawValue.X + 1) / 2;
-            // Subtracting the jet height keeps its bottom edge on screen at tmp = 1; with a 480
+            float relativeY = (accInput.RawValue.X + 1) / 2;
+            // Subtracting the jet height keeps its bottom edge on screen at relativeY = 1; with a 480
             // high viewport and a 64 px jet the range is 0..416.
-            jet.Position.Y = tmp * (GraphicsDevice.Viewport.Height - jet.Size.Y);
+            jet.Position.Y = relativeY * (GraphicsDevice.Viewport.Height - jet.Size.Y);
             
 
             MouseState mouse = Mouse.GetState();
