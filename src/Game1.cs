@@ -148,7 +148,6 @@ namespace SeminarPraha_1_vzor
             // Allows the game to exit
             if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed)
                 this.Exit();
-            float speed = 0.2f;
             float deltaTime = (float)gameTime.ElapsedGameTime.TotalMilliseconds;
 
             // Maps the accelerometer X reading from roughly -1..1 to 0..1, so -1 puts the jet at
